@@ -1,0 +1,7 @@
+namespace DeviceId.CommandExecutors
+{
+    public interface ICommandExecutor
+    {
+        string Execute(string command);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DeviceId
+{
+    public interface IByteArrayEncoder
+    {
+        string Encode(byte[] bytes);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DeviceId
+{
+    public interface IByteArrayHasher
+    {
+        byte[] Hash(byte[] bytes);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DeviceId
+{
+    public interface IDeviceIdComponent
+    {
+        string GetValue();
+    }
+}

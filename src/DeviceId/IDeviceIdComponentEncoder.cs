@@ -1,0 +1,7 @@
+namespace DeviceId
+{
+    public interface IDeviceIdComponentEncoder
+    {
+        string Encode(IDeviceIdComponent component);
+    }
+}

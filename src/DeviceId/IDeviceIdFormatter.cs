@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace DeviceId
+{
+    public interface IDeviceIdFormatter
+    {
+        string GetDeviceId(IDictionary<string, IDeviceIdComponent> components);
+    }
+}

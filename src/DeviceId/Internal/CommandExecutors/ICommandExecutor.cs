@@ -1,0 +1,7 @@
+namespace DeviceId.Internal.CommandExecutors
+{
+    internal interface ICommandExecutor
+    {
+        string Execute(string command);
+    }
+}

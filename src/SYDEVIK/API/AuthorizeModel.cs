@@ -1,0 +1,7 @@
+namespace SYDEVIK.API
+{
+    public class AuthorizeModel
+    {
+        public string pcname { get; set; }
+    }
+}
