@@ -11,7 +11,7 @@ namespace SYDEVIK.API
         {
             get
             {
-                if (ReturnType.StartsWith("Task"))
+                if (ReturnType.StartsWith("Task<"))
                 {
                     var value = ReturnType.Replace("Task<", "");
                     return value.Substring(0, value.Length - 1);
