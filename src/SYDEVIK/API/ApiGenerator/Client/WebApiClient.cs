@@ -116,7 +116,7 @@ public abstract class WebApiClient : IDisposable
         {
 
             var result = await PostAsync(parameter, method);
-            return Deserialize<T>(result);
+            return string.IsNullOrEmpty(result) ? default : Deserialize<T>(result);
         }
         catch (Exception ex)
         {
@@ -132,10 +132,10 @@ public abstract class WebApiClient : IDisposable
         web.Headers.Add("sid", this.sid);
         var data = JsonSerializer.Serialize(parameter);
         var byteData = System.Text.Encoding.UTF8.GetBytes(data);
-        var stream = web.GetRequestStream();
+        using var stream = web.GetRequestStream();
         stream.Write(byteData, 0, byteData.Length);
-        var result = web.GetResponse();
-        var responseStrean = result.GetResponseStream();
+        using var result = web.GetResponse();
+        using var responseStrean = result.GetResponseStream();
         var memoryStream = new MemoryStream();
         responseStrean.CopyTo(memoryStream);
         byteData = memoryStream.ToArray();
@@ -167,7 +167,7 @@ public abstract class WebApiClient : IDisposable
 
         var response = await GetAsync("/" + method + urlParams);
         var content = await Validate(response);
-        return Deserialize<T>(content);
+        return string.IsNullOrEmpty(content) ? default : Deserialize<T>(content);
     }
     #endregion
 
@@ -220,7 +220,8 @@ public abstract class WebApiClient : IDisposable
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls
                                                    | SecurityProtocolType.Tls11
                                                    | SecurityProtocolType.Tls12;
-            Client.Timeout = new TimeSpan(0, 0, 30);
+            if (Client.Timeout != new TimeSpan(0, 0, 30))
+                Client.Timeout = new TimeSpan(0, 0, 30);
             return await Client.PostAsync(url, content);
         }
         catch (System.TimeoutException tx)
