@@ -1,5 +1,3 @@
-using SYDEVIK.API;
-
 namespace SYDEVIK.API
 {
     public class Method
@@ -55,8 +53,7 @@ namespace SYDEVIK.API
             if (Properties.Any(x => x.IsGenericType))
             {
                 var generictypes = Properties.Where(x => x.IsGenericType).Select(x => x.Type).ToArray();
-                var name = Name + "<" + string.Join(",", generictypes) + ">";
-                return name;
+                return Name + "<" + string.Join(",", generictypes) + ">";
             }
             else
                 return Name;
