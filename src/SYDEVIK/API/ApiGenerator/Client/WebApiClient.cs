@@ -1,4 +1,3 @@
-using SYDEVIK.API.ApiGenerator.Client;
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -74,7 +73,7 @@ public abstract class WebApiClient : IDisposable
         HttpClientHandler httpClientHandler = new HttpClientHandler();
         httpClientHandler.ClientCertificateOptions = ClientCertificateOption.Manual;
         httpClientHandler.ServerCertificateCustomValidationCallback =
-    (HttpRequestMessage httpRequestMessage, X509Certificate2 cert, X509Chain cetChain, SslPolicyErrors policyErrors) =>
+    (HttpRequestMessage httpRequestMessage, X509Certificate2 cert, X509Chain certChain, SslPolicyErrors policyErrors) =>
     {
         return policyErrors == SslPolicyErrors.None;
     };
@@ -135,9 +134,9 @@ public abstract class WebApiClient : IDisposable
         using var stream = web.GetRequestStream();
         stream.Write(byteData, 0, byteData.Length);
         using var result = web.GetResponse();
-        using var responseStrean = result.GetResponseStream();
+        using var responseStream = result.GetResponseStream();
         var memoryStream = new MemoryStream();
-        responseStrean.CopyTo(memoryStream);
+        responseStream.CopyTo(memoryStream);
         byteData = memoryStream.ToArray();
         data = System.Text.Encoding.UTF8.GetString(byteData);
         return JsonSerializer.Deserialize<T>(data);
@@ -178,8 +177,7 @@ public abstract class WebApiClient : IDisposable
         {
             var response = await PostAsync(RestUrl + "/" + method + "/",
                 new StringContent(Serialize(parameter), Encoding.UTF8, "application/json"));
-            var content = await Validate(response);
-            return content;
+            return await Validate(response);
         }
         catch (Exception ex)
         {
