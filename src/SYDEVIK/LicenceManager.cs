@@ -106,7 +106,7 @@ public static class LicenceManager
         try
         {
             string guid = GetGuid(item);
-            var result = _apiclient.SetProperty(new SetPropertyModel()
+            _apiclient.SetProperty(new SetPropertyModel()
             {
                 Dll = guid,
                 keyValues = new List<KeyValuePair<string, string>>()
