@@ -16,27 +16,27 @@ namespace DeviceId.Windows
 
         public WindowsDeviceIdBuilder AddProcessorId()
         {
-            return AddWmiComponent("ProcessorId", "Win32_Processor", "ProcessorId", "");
+            return AddWmiComponent("ProcessorId", "Win32_Processor", "ProcessorId", x => true);
         }
 
         public WindowsDeviceIdBuilder AddMotherboardSerialNumber()
         {
-            return AddWmiComponent("MotherboardSerialNumber", "Win32_BaseBoard", "SerialNumber", "");
+            return AddWmiComponent("MotherboardSerialNumber", "Win32_BaseBoard", "SerialNumber", x => true);
         }
 
         public WindowsDeviceIdBuilder AddSystemDriveSerialNumber()
         {
             var systemDrive = Path.GetPathRoot(Environment.SystemDirectory).TrimEnd('\\');
-            return AddWmiComponent("SystemDriveSerialNumber", "Win32_LogicalDisk", "VolumeSerialNumber", $" WHERE Name = '{systemDrive}'");
+            return AddWmiComponent("SystemDriveSerialNumber", "Win32_LogicalDisk", "VolumeSerialNumber", x => systemDrive.Equals(x["Name"]?.ToString(), StringComparison.OrdinalIgnoreCase));
         }
 
-        private WindowsDeviceIdBuilder AddWmiComponent(string name, string className, string propertyName, string condition)
+        private WindowsDeviceIdBuilder AddWmiComponent(string name, string className, string propertyName, Func<ManagementBaseObject, bool> filter)
         {
             _baseBuilder.AddComponent(name, new DeviceIdComponent(() =>
             {
-                using var searcher = new ManagementObjectSearcher($"SELECT {propertyName} FROM {className}{condition}");
+                using var searcher = new ManagementObjectSearcher($"SELECT * FROM {className}");
                 using var results = searcher.Get();
-                return string.Join(",", results.Cast<ManagementBaseObject>().Select(x => x[propertyName]?.ToString()).Where(x => !string.IsNullOrWhiteSpace(x)));
+                return string.Join(",", results.Cast<ManagementBaseObject>().Where(filter).Select(x => x[propertyName]?.ToString()).Where(x => !string.IsNullOrWhiteSpace(x)));
             }));
             return this;
         }
